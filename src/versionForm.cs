@@ -28,6 +28,7 @@ namespace Tatami
 
         private void OKBtn_Click(object sender, EventArgs e)
         {
+            this.DialogResult = DialogResult.OK;
             this.Dispose();
         }
 
