@@ -374,6 +374,7 @@ namespace Tatami
                 for (int col = 0; col < 6; col++)
                     dataGridView1.Rows[row].Cells[col].Style.BackColor = (TilesIDs == null) ? Color.White : tileColors[TilesIDs[row, col] - 1];
             }
+            dataGridView1.Invalidate();
             Application.DoEvents();
         }
 
