@@ -392,6 +392,12 @@ namespace Tatami
                 }
             }
         }
+        // Mono's DoEvents hands keys straight to the focused control, past ProcessCmdKey.
+        protected override bool ProcessKeyPreview(ref Message m)
+        {
+            if (m.Msg == 0x100 || m.Msg == 0x104) return ProcessCmdKey(ref m, (Keys)(int)m.WParam | ModifierKeys);
+            return base.ProcessKeyPreview(ref m);
+        }
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             // LButton|ShiftKey is the value of ControlKey, so this matches Control pressed on its

@@ -300,6 +300,35 @@ namespace Tatami.Tests
         }
 
         /// <summary>
+        /// With speech that takes its time, as with a sound card, Ctrl+Q still ends the program
+        /// while the key list is spoken. Under Mono those keys reach the grid, not ProcessCmdKey.
+        /// </summary>
+        [Fact]
+        public void CtrlQEndsTheProgramWhileTheHelpIsSpoken()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tatami-slow-speech")).FullName;
+            File.WriteAllText(Path.Combine(folder, "espeak-ng"),
+                "#!/bin/sh\ncase \"$*\" in *--voices*) exec /usr/bin/espeak-ng \"$@\";; esac\ncat >/dev/null\nsleep 1\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(folder, "espeak-ng")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
+            try
+            {
+                using (var program = new ProgramRun("SKIPINTRO=True"))
+                {
+                    program.Press("ctrl+h", "Premi Control per interrompere help");
+                    program.Press("ctrl+q", "Esci dal gioco");
+                    Assert.True(program.Exited(10000));
+                    Assert.DoesNotContain("Control VI per la versione", program.Said);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
+
+        /// <summary>
         /// versionForm reads the entry assembly's version, which a test runner does not have, so
         /// the program runs in a process of its own.
         /// </summary>
