@@ -27,10 +27,10 @@ namespace Tatami
             ConfigFileName = AppPath + "\\tatamiConfig.ini";
             // Each line has the form KEY=value. Lines without exactly one '=' are ignored, and so
             // are unknown keys and values that fail to parse. The defaults stay in place in those
-            // cases.
+            // cases, and in all of them when the file cannot be read.
             if (File.Exists(ConfigFileName))
             {
-                string[] iniLines = null;
+                string[] iniLines = new string[0];
                 try
                 {
                     iniLines = System.IO.File.ReadAllLines(ConfigFileName, System.Text.Encoding.UTF8);

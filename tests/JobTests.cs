@@ -26,6 +26,24 @@ namespace Tatami.Tests
             }
         }
 
+        /// <summary>A preferences file that cannot be read leaves the defaults.</summary>
+        [Fact]
+        public void StartWithAConfigFileThatCannotBeRead()
+        {
+            string ini = Path.GetDirectoryName(Application.ExecutablePath) + "\\tatamiConfig.ini";
+            File.WriteAllLines(ini, new[] { "LEVEL=2" });
+            try
+            {
+                using (new FileStream(ini, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                using (var game = new GameForm().Start())
+                    Assert.Equal("Livello 1", game.Controls.Find("LevelLbl", true)[0].Text);
+            }
+            finally
+            {
+                File.Delete(ini);
+            }
+        }
+
         [Fact]
         public void StartWithoutItalianVoiceIsSilentAndShowsTheIntroDialog()
         {
