@@ -850,18 +850,20 @@ namespace Tatami
             // This clears any stop request, so the goodbye message is not swallowed.
             stopPlaying = false;
             loadAndPlayClip("Esci dal gioco");
-            using (StreamWriter swIni = new StreamWriter(ConfigFileName))
+            // A folder that cannot be written keeps the preferences unsaved, and the process
+            // still exits.
+            try
             {
-                try
+                using (StreamWriter swIni = new StreamWriter(ConfigFileName))
                 {
                     swIni.WriteLine(INI_LEVEL + "=" + Level.ToString());
                     swIni.WriteLine(INI_SILENT + "=" + silentCB.Checked.ToString());
                     swIni.WriteLine(INI_SKIPINTRO + "=" + skipIntroCB.Checked.ToString());
                     swIni.WriteLine(INI_REALTIMECHECK + "=" + RealTimecheckCB.Checked.ToString());
                 }
-                catch
-                {
-                }
+            }
+            catch
+            {
             }
             // Environment.Exit also ends the process when this runs from the Closing handler.
             Environment.Exit(0);

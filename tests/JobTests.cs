@@ -398,6 +398,26 @@ namespace Tatami.Tests
             File.Delete(ProgramRun.Ini);
         }
 
+        [Fact]
+        public void QuitEndsTheProgramWhereThePreferencesCannotBeWritten()
+        {
+            using (var program = new ProgramRun("SKIPINTRO=True"))
+            {
+                File.Delete(ProgramRun.Ini);
+                Directory.CreateDirectory(ProgramRun.Ini);
+                try
+                {
+                    program.Press("ctrl+q", "Esci dal gioco");
+                    Assert.True(program.Exited(10000));
+                    Assert.Equal(0, program.ExitCode);
+                }
+                finally
+                {
+                    Directory.Delete(ProgramRun.Ini);
+                }
+            }
+        }
+
         static ToolStripMenuItem MenuItem(Form1 game, string text) =>
             game.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>())
                 .OfType<ToolStripMenuItem>().First(item => item.Text == text);

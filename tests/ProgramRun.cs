@@ -83,6 +83,8 @@ namespace Tatami.Tests
 
         public bool Exited(int milliseconds) => program.WaitForExit(milliseconds);
 
+        public int ExitCode => program.ExitCode;
+
         public void Dispose()
         {
             if (!program.HasExited) program.Kill();
