@@ -633,9 +633,12 @@ namespace Tatami
         {
             Graphics g = dataGridView1.CreateGraphics();
             Size s = dataGridView1.Size;
+            memoryImage?.Dispose();
             memoryImage = new Bitmap(s.Width, s.Height, g);
+            g.Dispose();
             Graphics gMemory = Graphics.FromImage(memoryImage);
             gMemory.CopyFromScreen(dataGridView1.PointToScreen(Point.Empty).X, dataGridView1.PointToScreen(Point.Empty).Y, 0, 0, s);
+            gMemory.Dispose();
             printDocument1.Print();
         }
         private void printDocument1_PrintPage_1(object sender, PrintPageEventArgs e)
