@@ -111,7 +111,8 @@ namespace Tatami
                 silentCB.Checked = true;
                 silentCB.Enabled = false;
             }
-            if (speechLanguage == "")
+            // After the catch above, the sound has played and silent mode is locked already.
+            if (speechLanguage == "" && silentCB.Enabled)
             {
                 playSound("italianSynthNeeded", 6800);
                 silentCB.Checked = true;
