@@ -401,9 +401,8 @@ namespace Tatami
         }
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            // LButton|ShiftKey is the value of ControlKey, so this matches Control pressed on its
-            // own. That is the key used to interrupt the intro and help.
-            if (keyData == (Keys.LButton | Keys.ShiftKey | Keys.Control))
+            // Control pressed on its own. That is the key used to interrupt the intro and help.
+            if (keyData == (Keys.ControlKey | Keys.Control))
             {
                 if (isStoppable) stopPlaying = true;
                 return true;
@@ -502,34 +501,30 @@ namespace Tatami
                 return true;
             }
 
-            // LButton|ShiftKey|Space is 1+16+32 = 49, the key code of D1, so this matches
-            // Control+1. The next two checks give 50 for Control+2 and 51 for Control+3.
-            if (keyData== (Keys.LButton|Keys.ShiftKey|Keys.Space|Keys.Control))
+            // Control+1, Control+2 and Control+3 choose the level.
+            if (keyData == (Keys.D1 | Keys.Control))
             {
                 Level = 1;
                 newGame();
                 return true;
             }
-            if (keyData == (Keys.RButton | Keys.ShiftKey | Keys.Space | Keys.Control))
+            if (keyData == (Keys.D2 | Keys.Control))
             {
                 Level = 2;
                 newGame();
                 return true;
             }
-            if (keyData == (Keys.LButton | Keys.RButton|Keys.ShiftKey | Keys.Space | Keys.Control))
+            if (keyData == (Keys.D3 | Keys.Control))
             {
                 Level = 3;
                 newGame();
                 return true;
             }
-            // This maps top-row and numeric-pad digits to their value. D2 is 50, and 50-48 gives
-            // 2. NumPad2 is 98, which becomes 50 and then 2. Any key with a modifier gives a large
-            // value and fails the range test.
+            // This maps top-row and numeric-pad digits to their value. NumPad2 becomes D2 and then
+            // 2. Any key with a modifier gives a large value and fails the range test.
             int v = (int)keyData;
-            {
-                if (v >= 96 && v <= 105) v -= 48;
-            }
-            v -= 48;
+            if (v >= (int)Keys.NumPad0 && v <= (int)Keys.NumPad9) v -= Keys.NumPad0 - Keys.D0;
+            v -= (int)Keys.D0;
             // Values 4 to 8 also reach trattaScelta, which rejects them with an error sound.
             if (v >0 && v<9)
             {
