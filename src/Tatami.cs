@@ -156,7 +156,7 @@ namespace Tatami
             for (int i = 0; i < GRIDSIZE; i++)
             {
                 int j = 0;
-                while (j < 6)
+                while (j < GRIDSIZE)
                 {
                     // 0 or 1 with even odds picks which orientation is tried first.
                     int tmp = rand.Next(100) % 2; // parto con orizzontale o verticale?
@@ -242,7 +242,7 @@ namespace Tatami
                     return 0;
             }
 
-            hs = new HashSet<System.ValueTuple<int, int>>();
+            hs = new HashSet<(int, int)>();
             for (int i = 0; i < TILESIZE; i++)
             {
                 TileIDs[startRow + i, startCol] = tileID;
@@ -265,11 +265,7 @@ namespace Tatami
         HashSet<(int, int)> TiD2Cells(int tileID)
         {
             // Scans the whole map. An id with no cells gives an empty set.
-            HashSet<(int, int)> ret = new HashSet<(int, int)>();
-            int found = 0;
-            var pos = new HashSet<System.ValueTuple<int, int>>();
-
-
+            var pos = new HashSet<(int, int)>();
             for (int r = 0; r < GRIDSIZE; r++)
             {
                 for (int c = 0; c < GRIDSIZE; c++)
@@ -277,12 +273,10 @@ namespace Tatami
                     if (TileIDs[r, c] == tileID)
                     {
                         pos.Add((r, c));
-                        ret = pos;
-                        found++;
                     }
                 }
             }
-            return ret;
+            return pos;
         }
 
         // check whether, on a given row, a number occurs twice, which is wrong
@@ -374,7 +368,7 @@ namespace Tatami
         // Remove numbers while maintaining uniqueness
         public void MakePuzzlePlayable(int maxRemovals)
         {
-            int[,] solutionCheck = new int[6, 6];        // create a shuffle of the Tiles
+            // create a shuffle of the Tiles
             var al = ShuffleNumbers(GRIDSIZE * 2); // concept: get the positions 1...36, change their order and rconstruct positions
                                                    // but get rid of the fact that each tile has adjacent positions by ordering the 3 cells of each tile
             var ck = ShuffleNumbers(3);
@@ -465,9 +459,9 @@ namespace Tatami
 
         private void printGrid(int[,] grid)
         {
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < GRIDSIZE; i++)
             {
-                for (int j = 0; j < 6; j++)
+                for (int j = 0; j < GRIDSIZE; j++)
                 {
                     Console.Write(grid[i, j].ToString() + " ");
                 }
