@@ -216,8 +216,7 @@ namespace Tatami
             {
                 // The live check compares with the stored solution only, not with the placement
                 // rules.
-                bool t = (choise == puzzle.Board[row, col]);
-                if (t)
+                if (choise == puzzle.Board[row, col])
                 {
                     loadAndPlayClip("corretto");
                 }
@@ -674,7 +673,7 @@ namespace Tatami
         private void visualVersion()
         {
             versionForm m = new versionForm();
-            DialogResult r = m.ShowDialog();
+            m.ShowDialog();
         }
 
         private void myHelp()
@@ -715,7 +714,7 @@ namespace Tatami
         private void visualHelp()
         {
             messageForm hform = new messageForm(1);
-            DialogResult res = hform.ShowDialog();
+            hform.ShowDialog();
         }
         #endregion
 
